@@ -1,0 +1,141 @@
+using System;
+using System.Collections.Generic;
+using AE_Unity3d_Library;
+
+namespace MSIAPWrapper
+{
+    public class MSIAP
+    {
+        public void LoadListingInformationAsync(Action<reslutStruct> callback) { }
+
+        public void RequestProductPurchaseAsync(string productId, bool includeReceipt, Action<reslutStruct> callback) { }
+
+        public void ReportProductFulfillment(string productId) { }
+
+        public LicenseInformation LicenseInformation
+        {
+            get
+            {
+                return null;
+            }
+        }
+
+        public System.Guid AppId
+        {
+            get
+            {
+                return new Guid();
+            }
+        }
+    }
+
+    public struct reslutStruct { public bool bl; public object obj; public reslutStruct(bool bl, object obj) { this.bl = bl; this.obj = obj; } }
+
+    public class ListingInformation
+    {
+        public uint AgeRating { get; set; }
+
+        public string CurrentMarket { get; set; }
+
+        public string Description { get; set; }
+
+        public string FormattedPrice { get; set; }
+
+        public string Name { get; set; }
+
+        public Dictionary<string, ProductListing> ProductListings { get; set; }
+    }
+
+    public class ProductListing
+    {
+        internal double amount;
+        internal string description;
+        internal string formattedPrice;
+        internal int group;
+        internal Uri imageUri;
+        internal string[] keywords;
+        internal string name;
+        internal int orderInGroup;
+        internal string productId;
+        internal string productType;
+        internal int promotion;
+        internal string tag;
+
+        public double Amount { get { return amount; } }
+
+        public string Description { get { return description; } }
+
+        public string FormattedPrice { get { return formattedPrice; } }
+
+        public int Group { get { return group; } }
+
+        public Uri ImageUri { get { return imageUri; } }
+
+        public string[] Keywords { get { return keywords; } }
+
+        public string Name { get { return name; } }
+
+        public int OrderInGroup { get { return orderInGroup; } }
+
+        public string ProductId { get { return productId; } }
+
+        public string ProductType { get { return productType; } }
+
+        public int Promotion { get { return promotion; } }
+
+        internal double multipler = 1;
+
+        internal string requiredVersion = "1.0.0.0";
+        public string RequiredVersion { get { return requiredVersion; } }
+
+        public string Tag { get { return tag; } }
+    }
+
+    public class LicenseInformation
+    {
+        public System.DateTimeOffset ExpirationDate
+        {
+            get;
+            set;
+        }
+        public bool IsActive
+        {
+            get;
+            set;
+        }
+        public bool IsTrial
+        {
+            get;
+            set;
+        }
+        public Dictionary<string, ProductLicense> ProductLicenses
+        {
+            get;
+            set;
+        }
+    }
+
+    public class ProductLicense
+    {
+        public System.DateTimeOffset ExpirationDate
+        {
+            get;
+            set;
+        }
+        public bool IsActive
+        {
+            get;
+            set;
+        }
+        public bool IsConsumable
+        {
+            get;
+            set;
+        }
+        public string ProductId
+        {
+            get;
+            set;
+        }
+    }
+}

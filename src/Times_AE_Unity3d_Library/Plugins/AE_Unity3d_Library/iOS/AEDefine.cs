@@ -1,0 +1,12 @@
+public enum AEAdType
+{
+    None,
+    PubCenter,
+    InnerActive,
+    MobFox,
+    AEAd,
+    Nokia,
+    Tapjoy,
+    Wapstart,
+    Vserv,
+}

@@ -1,0 +1,9 @@
+namespace MSIAPWrapper
+{
+    public enum ProductType
+    {
+        Unknown,
+        Durable,
+        Consumable
+    }
+}
