@@ -1,3 +1,5 @@
+// Stand-in for the phone: the device's facts are fixed values, and OpenURL writes the address to the
+// console in place of the phone's browser.
 using System;
 
 namespace AE_Unity3d_Library
@@ -17,10 +19,12 @@ namespace AE_Unity3d_Library
         /// </summary>
         public static void OpenDetail(string contentIdentifier)
         {
+            OpenURL("zune:navigate?appid=" + contentIdentifier);
         }
 
         public static void Review()
         {
+            OpenURL("zune:reviewapp?appid=app" + new MSIAPWrapper.MSIAP().AppId);
         }
 
         /// <summary>
@@ -28,7 +32,7 @@ namespace AE_Unity3d_Library
         /// </summary>
         public static void OpenURL(string url)
         {
-
+            Console.WriteLine("OpenURL: " + url);
         }
 
         

@@ -1,3 +1,5 @@
+// Stand-in for the Windows Phone Store: a small listing (one consumable, one durable product); a purchase
+// answers unpaid unless PurchasesPaid is set (only tests set it); a paid purchase makes an active licence.
 using System;
 using System.Collections.Generic;
 using AE_Unity3d_Library;
@@ -6,17 +8,55 @@ namespace MSIAPWrapper
 {
     public class MSIAP
     {
-        public void LoadListingInformationAsync(Action<reslutStruct> callback) { }
+        /// <summary>
+        /// 购买是否付款，默认否，仅测试设置
+        /// </summary>
+        internal static bool PurchasesPaid;
 
-        public void RequestProductPurchaseAsync(string productId, bool includeReceipt, Action<reslutStruct> callback) { }
+        static Dictionary<string, ProductLicense> licenses = new Dictionary<string, ProductLicense>();
 
-        public void ReportProductFulfillment(string productId) { }
+        static ProductListing[] listing = new ProductListing[]
+        {
+            new ProductListing { productId = "Coins500", name = "500 coins", description = "A bag of coins", formattedPrice = "$0.99", amount = 500, productType = ProductType.Consumable.ToString() },
+            new ProductListing { productId = "FullGame", name = "Full game", description = "Every level, no ads", formattedPrice = "$2.99", productType = ProductType.Durable.ToString() },
+        };
+
+        public void LoadListingInformationAsync(Action<reslutStruct> callback)
+        {
+            Dictionary<string, ProductListing> listings = new Dictionary<string, ProductListing>();
+            foreach (ProductListing product in listing)
+            {
+                listings[product.ProductId] = product;
+            }
+            callback(new reslutStruct(true, new ListingInformation { Name = "winloader", CurrentMarket = WinPhoneTools.CountryCode, ProductListings = listings }));
+        }
+
+        public void RequestProductPurchaseAsync(string productId, bool includeReceipt, Action<reslutStruct> callback)
+        {
+            ProductListing product = Array.Find(listing, p => p.ProductId == productId);
+            if (!PurchasesPaid || product == null)
+            {
+                callback(new reslutStruct(false, null));
+                return;
+            }
+            licenses[productId] = new ProductLicense { ProductId = productId, IsActive = true, IsConsumable = product.ProductType == ProductType.Consumable.ToString(), ExpirationDate = DateTimeOffset.MaxValue };
+            callback(new reslutStruct(true, productId));
+        }
+
+        public void ReportProductFulfillment(string productId)
+        {
+            ProductLicense license;
+            if (licenses.TryGetValue(productId, out license) && license.IsConsumable)
+            {
+                license.IsActive = false;
+            }
+        }
 
         public LicenseInformation LicenseInformation
         {
             get
             {
-                return null;
+                return new LicenseInformation { IsActive = true, ExpirationDate = DateTimeOffset.MaxValue, ProductLicenses = licenses };
             }
         }
 

@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Xml.Serialization;
 
 /// <summary>
 /// 存储操作封装类
@@ -51,7 +53,7 @@ public sealed class AEStateManager
     /// <returns>是或否</returns>
     public bool Contains(string key)
     {
-        if (cache.ContainsKey(key))
+        if (cache.ContainsKey(key) || File.Exists(KeyPath(key)))
         {
             return true;
         }
@@ -62,7 +64,18 @@ public sealed class AEStateManager
     {
         get
         {
-            return new String[] { "Test" };
+            List<String> keys = new List<String>(cache.Keys);
+            if (Directory.Exists(Folder))
+            {
+                foreach (string file in Directory.GetFiles(Folder))
+                {
+                    if (!keys.Contains(Path.GetFileName(file)))
+                    {
+                        keys.Add(Path.GetFileName(file));
+                    }
+                }
+            }
+            return keys.ToArray();
         }
     }
 
@@ -80,6 +93,14 @@ public sealed class AEStateManager
             value = (T)cache[key];
 
             return value;
+        }
+        if (File.Exists(KeyPath(key)))
+        {
+            using (FileStream stream = File.OpenRead(KeyPath(key)))
+            {
+                value = (T)new XmlSerializer(typeof(T)).Deserialize(stream);
+            }
+            cache[key] = value;
         }
         return value;
     }
@@ -173,6 +194,10 @@ public sealed class AEStateManager
         try
         {
             cache.Clear();
+            if (!onlyCache && Directory.Exists(Folder))
+            {
+                Directory.Delete(Folder, true);
+            }
         }
         catch (Exception)
         {
@@ -181,10 +206,38 @@ public sealed class AEStateManager
 
     public void Save()
     {
+        foreach (string key in new List<string>(cache.Keys))
+        {
+            Save(key);
+        }
     }
 
     public void Save(string key)
     {
+        object value = cache[key];
+        Directory.CreateDirectory(Folder);
+        if (value == null)
+        {
+            File.Delete(KeyPath(key));
+            return;
+        }
+        using (FileStream stream = File.Create(KeyPath(key)))
+        {
+            new XmlSerializer(value.GetType()).Serialize(stream, value);
+        }
+    }
+
+    private string Folder
+    {
+        get
+        {
+            return Path.Combine(ROOT_DIRECTORY, secondaryDirectory);
+        }
+    }
+
+    private string KeyPath(string key)
+    {
+        return Path.Combine(Folder, key);
     }
 
 

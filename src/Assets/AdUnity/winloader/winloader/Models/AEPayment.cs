@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
+using AE_Unity3d_Library;
+using MSIAPWrapper;
 
 
 
@@ -22,6 +24,10 @@ public class AEPayment
     public static AEStateManager Storage { get; private set; }
 
     static List<StoreType> availableStore;
+
+    static Dictionary<StoreType, string[]> productIds = new Dictionary<StoreType, string[]>();
+
+    static Dictionary<StoreType, string[]> exceptProductIds = new Dictionary<StoreType, string[]>();
 
     public static List<StoreType> AvailableStore
     {
@@ -45,7 +51,11 @@ public class AEPayment
             throw new ArgumentException();
         }
 
-        SetCultureInfo(System.Globalization.CultureInfo.CurrentUICulture.Name);
+        SetCultureInfo(cultureInfoName);
+
+        Storage = AEStateManager.Shared;
+        Country = WinPhoneTools.Country;
+        CountryCode = WinPhoneTools.CountryCode;
 
         initialized = true;
 
@@ -69,16 +79,41 @@ public class AEPayment
 
     public static void SetProductIds(StoreType store, string[] productIds)
     {
+        AEPayment.productIds[store] = productIds;
     }
 
     public static void SetExceptProductIds(StoreType store, string[] productIds)
     {
+        exceptProductIds[store] = productIds;
+    }
+
+    /// <summary>
+    /// 产品是否在该店铺的产品ID之内，且不在其排除ID之中
+    /// </summary>
+    internal static bool IsProductWanted(StoreType store, string productId)
+    {
+        string[] ids;
+        if (productIds.TryGetValue(store, out ids) && ids != null && Array.IndexOf(ids, productId) < 0)
+        {
+            return false;
+        }
+        return !exceptProductIds.TryGetValue(store, out ids) || ids == null || Array.IndexOf(ids, productId) < 0;
     }
 
     public static bool CheckDurableProduct(StoreType store, string productId)
     {
         bool result = false;
 
+        if (store == StoreType.MSIAP)
+        {
+            ProductLicense license;
+            result = new MSIAP().LicenseInformation.ProductLicenses.TryGetValue(productId, out license) && license.IsActive;
+        }
+        else if (store == StoreType.AEStore)
+        {
+            List<string> delivered = Storage.Get<List<string>>(AEStorePayment.DELIVERED_PRODUCTS);
+            result = delivered != null && delivered.Contains(productId);
+        }
 
         return result;
     }
@@ -112,14 +147,30 @@ public class AEPayment
     /// <param name="productId">产品ID</param>
     public static void ExpressCheckout(StoreType store, string payment, string productId)
     {
-
+        CurrentPayment = payment;
+        if (store == StoreType.AEStore)
+        {
+            AEStorePayment.ExpressCheckout(payment, productId);
+        }
+        else if (store == StoreType.MSIAP)
+        {
+            MSIAPPayment.ExpressCheckout(productId);
+        }
     }
 
     public static void Current_Activated()
     {
-
-
+        AEStorePayment.GetPurchasedProduct();
+        MSIAPPayment.WhenCallBack();
     }
 
     public static event EventHandler<TransactionCompletedEventArgs> TransactionCompleted;
+
+    internal static void OnTransactionCompleted(Product[] products)
+    {
+        if (TransactionCompleted != null)
+        {
+            TransactionCompleted(null, new TransactionCompletedEventArgs { Products = products });
+        }
+    }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Collections.Generic;
+using AE_Unity3d_Library;
 
 public class otherAdEvent : EventArgs
 {
@@ -49,14 +50,31 @@ public class AeAdContrl
     public event EventHandler<currentAd> ADRefresh;
     public event EventHandler<currentAd> FullScreenADRefresh;
 
-
+    private AEAdSettings settings;
+    private AEAdCultureDescriptor culture;
+    private LocalCultureDescriptor localCulture;
+    private Uri localAdsUri;
+    private Random random = new Random();
+    private float elapsed;
+    private bool failed;
+    private bool paused;
+    private bool removed;
 
     internal void FullScreenCompelted(string clikUrl, Stream stream, AEAdType type)
     {
+        if (FullScreenADRefresh != null)
+        {
+            FullScreenADRefresh(this, new currentAd(clikUrl, stream, type));
+        }
     }
 
     internal void AdCompelted(string clikUrl, Stream stream, AEAdType type)
     {
+        failed = false;
+        if (ADRefresh != null)
+        {
+            ADRefresh(this, new currentAd(clikUrl, stream, type));
+        }
     }
     #region APP
     private AeAdContrl()
@@ -77,17 +95,56 @@ public class AeAdContrl
             new AeAdContrl();
 
         }
+        Current.Load(localSettings, localAds, remoteSettings);
+    }
+
+    private void Load(string localSettings, string localAds, string remoteSettings)
+    {
+        LocalSettings = localSettings;
+        LocalAds = localAds;
+        RemoteSettings = remoteSettings;
+        try
+        {
+            settings = AEDownloader.LoadXml<AEAdSettings>(AEDownloader.ToUri(remoteSettings, null));
+        }
+        catch (Exception)
+        {
+            settings = AEDownloader.LoadXml<AEAdSettings>(AEDownloader.ToUri(localSettings, null));
+        }
+        localAdsUri = AEDownloader.ToUri(localAds, null);
+        LocalAds ads = AEDownloader.LoadXml<LocalAds>(localAdsUri);
+        culture = settings.CultureDescriptors.Find(c => c.CultureName == WinPhoneTools.Country) ?? settings.CultureDescriptors.Find(c => c.CultureName == AEAdSettings.DEFAULT_CULTURE);
+        localCulture = ads.CultureDescriptors.Find(c => c.CultureName == WinPhoneTools.Country) ?? ads.CultureDescriptors.Find(c => c.CultureName == global::LocalAds.DEFAULT_CULTURE);
+        double total = 0;
+        foreach (AEAdProbability probability in culture.AdProbabilities)
+        {
+            total += probability.ProbabilityValue;
+        }
+        foreach (AEAdProbability probability in culture.AdProbabilities)
+        {
+            probability.TotalProbabilityValues = total;
+        }
+        elapsed = float.MaxValue;
+        removed = false;
     }
 
     public void Update(float deltaTime)
     {
-
+        if (paused || removed)
+        {
+            return;
+        }
+        elapsed += deltaTime;
+        if (elapsed >= (failed ? settings.Common.IntervalAfterFailed : settings.Common.Interval))
+        {
+            elapsed = 0;
+            Refresh();
+        }
     }
 
     public void OnApplicationPause(bool status)
     {
-
-
+        paused = status;
     }
     #endregion
 
@@ -109,15 +166,65 @@ public class AeAdContrl
 
     public void RequestFullScreenAD(int width, int height, bool forceShow)
     {
-
+        if (!forceShow && random.Next(100) >= culture.FullScreenProbability)
+        {
+            return;
+        }
+        List<Ad> ads = localCulture.Ads.FindAll(ad => ad.IsFullScreen && ad.Width == width && ad.Height == height);
+        ShowLocalAd(ads.Count > 0 ? ads : localCulture.Ads.FindAll(ad => ad.IsFullScreen), FullScreenCompelted);
     }
 
     public void Refresh()
     {
+        double roll = random.NextDouble() * 100;
+        AEAdProbability probability = culture.AdProbabilities.Find(p => (roll -= p.ProbabilityPercentage) < 0);
+        if (probability != null)
+        {
+            Show(probability.AdType == AEAdType.PubCenter || probability.AdType == AEAdType.AEAd ? probability.AdType : probability.AlternateAdType);
+        }
+    }
 
+    private void Show(AEAdType type)
+    {
+        if (type == AEAdType.PubCenter)
+        {
+            AEAdProbability pubCenter = culture.AdProbabilities.Find(p => p.AdType == AEAdType.PubCenter);
+            AEAdDimension dimension = pubCenter.AdDimensions.Find(d => !d.IsFullScreen && d.Width == Width && d.Height == Height) ?? pubCenter.AdDimensions.Find(d => !d.IsFullScreen);
+            if (ShowpubcentAd != null)
+            {
+                ShowpubcentAd(this, new otherAdEvent(dimension.AppID, dimension.SecondaryID));
+            }
+        }
+        else if (type == AEAdType.AEAd)
+        {
+            ShowLocalAd(localCulture.Ads.FindAll(ad => !ad.IsFullScreen), AdCompelted);
+        }
+    }
 
+    private void ShowLocalAd(List<Ad> ads, Action<string, Stream, AEAdType> completed)
+    {
+        Ad ad;
+        Stream stream;
+        try
+        {
+            ad = ads[random.Next(ads.Count)];
+            stream = AEDownloader.LoadStream(ad.Image, localAdsUri);
+        }
+        catch (Exception ex)
+        {
+            Failed(AEAdType.AEAd, ex);
+            return;
+        }
+        completed(ad.ClickUrl, stream, AEAdType.AEAd);
+    }
 
-
+    private void Failed(AEAdType type, Exception ex)
+    {
+        failed = true;
+        if (LoadingFailed != null)
+        {
+            LoadingFailed(type, ex);
+        }
     }
 
     #endregion
@@ -126,17 +233,24 @@ public class AeAdContrl
 
     public void RemoveAll()
     {
-
+        removed = true;
+        if (ClosedpubcenterAd != null)
+        {
+            ClosedpubcenterAd(this, EventArgs.Empty);
+        }
     }
 
     public void pubcenterError(Exception ex)
     {
+        Failed(AEAdType.PubCenter, ex);
+        Show(culture.AdProbabilities.Find(p => p.AdType == AEAdType.PubCenter).AlternateAdType);
     }
 
     #endregion
 
     public void pubcenterScuess()
     {
+        failed = false;
     }
 }
 

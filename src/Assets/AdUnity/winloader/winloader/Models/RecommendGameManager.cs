@@ -1,3 +1,4 @@
+using System;
 using System.Security.Cryptography;
 
 /// <summary>
@@ -8,6 +9,13 @@ public sealed class RecommendGameManager
     static bool initialised = false;
 
     public static RecommendGameManager Current { get; internal set; }
+
+    /// <summary>
+    /// AE游戏服务器地址，如 http://host:port
+    /// </summary>
+    public static string ServerUrl;
+
+    static Random random = new Random();
 
     #region events
     public event RefreshHandle Refreshed;
@@ -43,7 +51,10 @@ public sealed class RecommendGameManager
     /// 构造函数
     /// </summary>
     RecommendGameManager(int appId, bool testMode)
-    { }
+    {
+        this.appId = appId.ToString();
+        this.testMode = testMode;
+    }
     #endregion
 
     #region 方法
@@ -61,6 +72,10 @@ public sealed class RecommendGameManager
         }
         else
         {
+            if (Current.appId != appId.ToString())
+            {
+                Current.apps = null;
+            }
             Current.appId = appId.ToString();
             Current.RecommendTypes = recommendTypes;
             Current.testMode = testMode;
@@ -69,7 +84,41 @@ public sealed class RecommendGameManager
 
     public void NextRecommend()
     {
-
+        Uri uri = new Uri(String.Format("{0}/recommend/{1}.xml?testMode={2}", ServerUrl, appId, testMode));
+        try
+        {
+            if (apps == null)
+            {
+                apps = AEDownloader.LoadXml<RecommendAppCollection>(uri);
+            }
+            recommendList = apps.RecommendApps.FindAll(app => app.Weight > 0 && (RecommendTypes == null || RecommendTypes.Length == 0 || Array.IndexOf(RecommendTypes, app.Type) >= 0)).ToArray();
+            int total = 0;
+            foreach (RecommendApp app in recommendList)
+            {
+                total += app.Weight;
+            }
+            if (total == 0)
+            {
+                return;
+            }
+            int roll = random.Next(total);
+            nextRecommend = Array.Find(recommendList, app => (roll -= app.Weight) < 0);
+            if (!nextRecommend.Cached)
+            {
+                nextRecommend.IconTexture = AEDownloader.LoadStream(nextRecommend.IconUrl, uri);
+                nextRecommend.Icon346x200Texture = AEDownloader.LoadStream(nextRecommend.Icon346x200Url, uri);
+                nextRecommend.Cached = true;
+            }
+        }
+        catch (Exception)
+        {
+            return;
+        }
+        Recommend = nextRecommend;
+        if (Refreshed != null)
+        {
+            Refreshed(Recommend);
+        }
     }
     #endregion
 }

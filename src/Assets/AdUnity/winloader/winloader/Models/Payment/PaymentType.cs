@@ -45,11 +45,11 @@ public static class PaymentType
 
     public static string[] AllPayments
     {
-        get { return new string[] { BankCard }; }
+        get { return allPayments.ToArray(); }
     }
 
     public static string[] AEStorePayments
     {
-        get { return new string[] { BankCard }; }
+        get { return aeStorePayments.ToArray(); }
     }
 }
