@@ -61,7 +61,8 @@ public class AEStorePayment
             delivered.Add(item.Id.ToString());
             AEPayment.Storage.Set(DELIVERED_ORDERS, orders);
             AEPayment.Storage.Set(DELIVERED_PRODUCTS, delivered);
-            AEPayment.Storage.Save();
+            AEPayment.Storage.Save(DELIVERED_ORDERS);
+            AEPayment.Storage.Save(DELIVERED_PRODUCTS);
             AEPayment.OnTransactionCompleted(bought.ToArray());
         }
     }
