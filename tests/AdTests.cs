@@ -44,7 +44,7 @@ public class AdTests : IDisposable
             + "<AEAdProbability><AdTypeString>PubCenter</AdTypeString><AlternateAdTypeString>AEAd</AlternateAdTypeString><ProbabilityValue>" + pubCenter + "</ProbabilityValue><AdDimensions>"
             + "<AEAdDimension><AppID>app</AppID><SecondaryID>full</SecondaryID><IsFullScreen>true</IsFullScreen><Width>300</Width><Height>50</Height></AEAdDimension>"
             + "<AEAdDimension><AppID>app</AppID><SecondaryID>480x80</SecondaryID><Width>480</Width><Height>80</Height></AEAdDimension>"
-            + "<AEAdDimension><AppID>app</AppID><SecondaryID>300x50</SecondaryID><Width>300</Width><Height>50</Height></AEAdDimension></AdDimensions></AEAdProbability>"
+            + "<AEAdDimension><AppID>app</AppID><SecondaryID>300x50</SecondaryID><WidthSerialize>300</WidthSerialize><HeightSerialize>50</HeightSerialize></AEAdDimension></AdDimensions></AEAdProbability>"
             + "<AEAdProbability><AdTypeString>MobFox</AdTypeString><AlternateAdTypeString>AEAd</AlternateAdTypeString><ProbabilityValue>" + aeAd + "</ProbabilityValue></AEAdProbability>"
             + "</AdProbabilities></AEAdCultureDescriptor>";
     }

@@ -357,7 +357,7 @@ public class AEAdDimension
     public string WidthSerialize
     {
         get { return Width.ToString(); }
-        set { Width = 0; }
+        set { Width = int.Parse(value); }
     }
 
     public int Height
@@ -369,7 +369,7 @@ public class AEAdDimension
     public string HeightSerialize
     {
         get { return Height.ToString(); }
-        set { Height = 0; }
+        set { Height = int.Parse(value); }
     }
 }
 
@@ -518,7 +518,7 @@ public class AEAdProbability
         }
         set
         {
-            this.IsTest = false;
+            this.IsTest = value == "1";
         }
     }
 
